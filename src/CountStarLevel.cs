@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CountStarLevel : MonoBehaviour
+{
+	public int score;
+
+	public void CountStar (int point)
+	{
+		score += point;
+	}
+}

@@ -1,0 +1,4 @@
+public class GameEnum
+{
+	public enum ProcessType { CASCADE }
+}

@@ -1,0 +1,4 @@
+public interface IMapConditionChecker
+{
+	bool CheckAvailableMove ();
+}
