@@ -114,6 +114,14 @@ public class GameTests
 	}
 
 	[Fact]
+	public void AfterAMatchTheLoopRefillsAndSettlesWithNoMatchLeft ()
+	{
+		AfterFirstMatch (0, 0, "-r-r-r-g", "-g-o-y-o", "-o-y-g-y");
+		StepUntil (Settled);
+		Assert.All (map.gridList, grid => Assert.True (grid.GetTile () != null && !MapUtilities.IsMatched (grid, true)));
+	}
+
+	[Fact]
 	public void EachSpecialClearsItsAreaScoresAndChains ()
 	{
 		var areas = new Dictionary<TileData.TileType, Func<int, int, bool>> {
