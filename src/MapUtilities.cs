@@ -35,9 +35,11 @@ public static class MapUtilities
 	public static List<Grid> GetNeighbours (Grid grid)
 	{
 		List<Grid> neighbours = new List<Grid> ();
-		for (Grid.Direction direction = Grid.Direction.LEFT; direction <= Grid.Direction.BOTTOM; direction++)
-			if (GetNeighbour (grid, direction) != null)
-				neighbours.Add (GetNeighbour (grid, direction));
+		for (Grid.Direction direction = Grid.Direction.LEFT; direction <= Grid.Direction.BOTTOM; direction++) {
+			Grid neighbour = GetNeighbour (grid, direction);
+			if (neighbour != null)
+				neighbours.Add (neighbour);
+		}
 		return neighbours;
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class TileSpawner : MonoBehaviour
@@ -63,8 +64,8 @@ public class TileSpawner : MonoBehaviour
 	public float ShrinkTiles (Grid.Direction direction, bool diagonal)
 	{
 		Grid.Direction up = Opposite (direction);
-		List<Grid> grids = MapUtilities.mapController.gridList.FindAll (grid => grid.gridData.gridType != GridData.GridType.NULL_GRID);
-		grids.Sort ((a, b) => MapUtilities.Steps (a, direction).CompareTo (MapUtilities.Steps (b, direction)));
+		IEnumerable<Grid> grids = MapUtilities.mapController.gridList.FindAll (grid => grid.gridData.gridType != GridData.GridType.NULL_GRID)
+			.OrderBy (grid => MapUtilities.Steps (grid, direction));
 		float time = 0;
 		foreach (Grid grid in grids) {
 			Tile tile = grid.GetTile () == null ? FirstTile (grid, up) : null;
