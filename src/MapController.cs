@@ -75,9 +75,8 @@ public class MapController : MonoBehaviour
 					}
 				}
 			}
-			Vector3 moveback = Vector3.zero;
-			// Only in scene build index 3 does the board bounce toward x=0.3. Elsewhere moveback
-			// is the zero vector, which also sets y and z to 0.
+			Vector3 moveback = new Vector3 (0, transform.position.y, transform.position.z);
+			// Only in scene build index 3 does the board bounce toward x=0.3.
 			if (SceneManager.GetActiveScene().buildIndex == 3) {
 				moveback = new Vector3 (0.3f, transform.position.y, transform.position.z);
 			}
@@ -814,9 +813,10 @@ public class MapController : MonoBehaviour
 				cascadedTile = tileManager.cascadingTiles[j];
 				if (cascadedTile != null)
 				{
-					// Remove finds the first matching entry, which is the one at j, but j is not
-					// stepped back, so the tile after it is skipped until the next Cascade call.
+					// Remove finds the first matching entry, which is the one at j; j is stepped
+					// back so the tile after it is not skipped.
 					tileManager.cascadingTiles.Remove(cascadedTile);
+					j--;
 					ExecuteTile(cascadedTile, cascadedTile.grid, false, true);
 					cascaded = true;
 				}

@@ -143,11 +143,12 @@ public class GameTests
 		Start (0);
 		Make (3, 3, row_breaker);
 		Make (0, 3, column_breaker);
+		Make (1, 3, column_breaker);
 		map.ExecuteTile (At (3, 3), GridAt (3, 3));
 		Assert.NotNull (At (0, 3));
 		Assert.True (map.Cascade ());
-		Assert.All (map.gridList, grid => Assert.Equal (grid.x == 0 || grid.y == 3, grid.GetTile () == null));
-		Assert.Equal (230, map.countStar.score);
+		Assert.All (map.gridList, grid => Assert.Equal (grid.x <= 1 || grid.y == 3, grid.GetTile () == null));
+		Assert.Equal (345, map.countStar.score);
 	}
 
 	[Fact]
