@@ -41,7 +41,7 @@ public class MapController : MonoBehaviour
 	public CountStarLevel countStar;
 	public Button bt1;
 	public Button bt3;
-	int countFFF;
+	int finishPhaseCount;
 
 	public MapBuilding mapBuilding;
 	public GamePlayController gamePlayController;
@@ -698,7 +698,7 @@ public class MapController : MonoBehaviour
 	/// </summary>
 	public void FinishProcessingPhase (bool isFinishTurn = true)
 	{
-		countFFF++;
+		finishPhaseCount++;
 
 		if (canRunFinishTurn || !isFinishTurn)
 		{
@@ -750,7 +750,7 @@ public class MapController : MonoBehaviour
             {
 				if(Contance.NUMBER_LEVEL!=4){
 					NoMoreMove();
-				}else if(countFFF !=4){
+				}else if(finishPhaseCount !=4){
 					NoMoreMove();
 				}
 				
