@@ -772,15 +772,12 @@ public class MapController : MonoBehaviour
 	}
 	public float Spawn()
 	{
-		float spawnTime = tileSpawner.SpawnTiles (Grid.Direction.BOTTOM);
-		return spawnTime;
+		return tileSpawner.SpawnTiles (Grid.Direction.BOTTOM);
 	}
 
 	public float DropDiagonal ()
 	{
-		float shrinkTime = tileSpawner.ShrinkTiles (Grid.Direction.BOTTOM, true);
-
-		return shrinkTime;
+		return tileSpawner.ShrinkTiles (Grid.Direction.BOTTOM, true);
 	}
 
 	public bool Cascade ()
@@ -840,9 +837,6 @@ public class MapController : MonoBehaviour
 		LeanTween.delayedCall (timeTotal, () => {
 
 			List<Grid> effectList = new List<Grid>();
-
-			
-			List<int> indexSubList = tileSpawner.indexList;
 
 			for (int i = 0; i < gridList.Count; i++)
 			{
