@@ -88,8 +88,8 @@ public static class MapUtilities
 		return Line (grid, true) >= 3 || Line (grid, false) >= 3 || match2x2 && InSquare (grid);
 	}
 
-	// Hits every grid in the area around center: a special there is queued to fire in the next
-	// Cascade, anything else is damaged.
+	// Hits every grid in the area around center: a special there is queued for Cascade to fire,
+	// anything else is damaged.
 	public static void HitArea (Grid center, Func<int, int, bool> area, bool affectNearby)
 	{
 		foreach (Grid grid in mapController.gridList) {
